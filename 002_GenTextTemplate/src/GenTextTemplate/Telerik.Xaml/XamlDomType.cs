@@ -216,7 +216,8 @@ namespace Telerik.Xaml
                     }
                     catch
                     {
-                        skipOver = true;
+                        // A faulted reader throws on every Skip: stop here and keep what was read.
+                        skipOver = false;
                     }
                 }
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xaml;
 using Xunit;
 
@@ -38,6 +39,17 @@ namespace Telerik.Xaml.Tests
 
             Assert.Equal(new[] { "String", "String" }, items.Select(i => i.Name));
             Assert.Equal(new object[] { "one", "two" }, items.Select(i => i.GetValue()));
+        }
+
+        [Fact]
+        public async Task ReadEndsOnAFaultedReader()
+        {
+            var reader = new XamlXmlReader(new StringReader(ArrayXaml));
+            reader.Close();
+
+            var read = Task.Run(() => new XamlDomType(reader).Read());
+
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(10000)));
         }
 
         private class SilentFormatter : IXamlFormatter
