@@ -125,11 +125,11 @@ namespace Telerik.Xaml
                     return XamlMember.Name;
                 }
 
-                var member1 = XamlMember.UnderlyingMember;
+                var underlyingMember = XamlMember.UnderlyingMember;
 
-                var member2 = targetType.UnderlyingType.GetMember(member1.Name).FirstOrDefault();
+                var targetTypeMember = targetType.UnderlyingType.GetMember(underlyingMember.Name).FirstOrDefault();
 
-                if (member2 != null && member2.ToString() == XamlMember.UnderlyingMember.ToString())
+                if (targetTypeMember != null && targetTypeMember.ToString() == XamlMember.UnderlyingMember.ToString())
                 {
                     return XamlMember.Name;
                 }
