@@ -90,7 +90,7 @@ namespace ILClassDiagram
 
         internal bool IsHorizontalSibling(Rule childRule)
         {
-            return Y == childRule.Y || Y - childRule.Y >= -50 && Y - childRule.Y <= 50;
+            return Y == childRule.Y || Y - childRule.Y >= -Configuration.HEIGTH && Y - childRule.Y <= Configuration.HEIGTH;
         }
 
         internal  bool IsVerticalSibling(Rule childRule)
